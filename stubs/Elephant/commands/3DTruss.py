@@ -1,0 +1,1 @@
+# Stand-in for Elephant's 3DTruss command script.

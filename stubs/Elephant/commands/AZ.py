@@ -1,0 +1,1 @@
+# Stand-in for Elephant's AZ command script.

@@ -1,0 +1,1 @@
+# Stand-in for Elephant's Drop2Srf command script.

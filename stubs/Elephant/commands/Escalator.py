@@ -1,0 +1,1 @@
+# Stand-in for Elephant's Escalator command script.

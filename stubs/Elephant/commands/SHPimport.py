@@ -1,0 +1,1 @@
+# Stand-in for Elephant's SHPimport command script.

@@ -1,0 +1,1 @@
+# Stand-in for Elephant's Spinning command script.

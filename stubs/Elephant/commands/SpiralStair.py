@@ -1,0 +1,1 @@
+# Stand-in for Elephant's SpiralStair command script.
