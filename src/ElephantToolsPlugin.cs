@@ -203,8 +203,7 @@ namespace ElephantToolsPlugin
 
         private static string FindPackagedContentRoot()
         {
-            string assemblyDir = GetAssemblyDirectory();
-            string candidate = Path.Combine(assemblyDir, "content");
+            string candidate = Path.Combine(GetAssemblyDirectory(), "content");
             if (!LooksLikeElephantRoot(candidate))
             {
                 return null;
